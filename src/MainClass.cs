@@ -87,6 +87,7 @@ namespace ChannelAddIn
             // Returns an empty string when currentEpg is absent; OpenSubKey returns null when the
             // key is missing, and GetValue then throws.
             string return_value = (string)key.GetValue("currentEpg", "");
+            key.Close();
             return return_value;
         }
 
@@ -103,9 +104,14 @@ namespace ChannelAddIn
 
             SqlLiteDataAdapter da = new SqlLiteDataAdapter();
             da.SelectCommand = cmd;
-            da.Fill(ds);
-
-            conn.Close();
+            try
+            {
+                da.Fill(ds);
+            }
+            finally
+            {
+                conn.Close();
+            }
 
             foreach (DataRow row in ds.Tables[0].Rows)
             {

@@ -28,7 +28,6 @@ namespace Microsoft.MediaCenter.Hosting
 {
     public class AddInHost
     {
-        // MediaCenter.exe GUIDE.db, then lines "Tag Value" on standard input.
         static void Main(string[] args)
         {
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Media Center\Service\EPG").SetValue("currentEpg", Path.GetFullPath(args[0]));
